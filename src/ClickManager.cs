@@ -52,6 +52,8 @@ public class ClickManager : MonoBehaviour
             // written.
             writer.WriteElementString("PlayerRole", playerRole);
             writer.WriteElementString("Tiles", tiles);
+            writer.WriteElementString("Ip", inputText.text);
+            writer.WriteElementString("Multiplayer", isMulti.ToString());
 
 
             writer.WriteEndElement();
@@ -72,6 +74,11 @@ public class ClickManager : MonoBehaviour
         playerRole = "Hunter";
 
 	Debug.Log ("Soy Cazador");
+    }
+
+    public void SetMulti(bool multi)
+    {
+        isMulti = multi;
     }
 
     public void SetTiles(String numTiles)

@@ -26,6 +26,7 @@ public class GameController : MonoBehaviour
 	void Start () 
     {
         LoadLevel();
+        initializeItems();
 	}
 	
 	// Update is called once per frame
@@ -89,8 +90,8 @@ public class GameController : MonoBehaviour
 								}
 
 						break;
-						// Ip is read after Multiplayer, so a client that has already connected
-						// used the previous NetManager.ip value.
+						// Ip is written before Multiplayer, so a client connects to the typed
+						// address.
 						case "Ip":
 							reader.Read();
 							NetManager.ip = reader.Value.Trim();
@@ -124,9 +125,9 @@ public class GameController : MonoBehaviour
             //si el player está en la última fila ha ganado
             if (posX == MapGenerateScript.casillas)
             {
-                // No return follows, so the capture checks below still run in the same call.
                 StartCoroutine(endGame(1));
                 Debug.Log("EL JUGADOR HA GANADO");
+                return;
 
             }
 
@@ -212,7 +213,7 @@ public class GameController : MonoBehaviour
             {
                 StartCoroutine(endGame(1));
                 Debug.Log("EL JUGADOR HA GANADO");
-
+                return;
             }
 
 

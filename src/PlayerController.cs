@@ -87,6 +87,7 @@ public class PlayerController : MonoBehaviour
 					
 				}	
 				
+				GameObject.Find ("Casilla_" + posX + "_" + posY).SendMessage ("ChangeState", tag.Equals ("Player") ? CellState.State.cerrado_aliado : CellState.State.cerrado_enemigo);
 				break;
 
 		}

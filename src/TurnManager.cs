@@ -80,8 +80,7 @@ public class TurnManager : MonoBehaviour {
 		PlayerController controller = piece.GetComponent<PlayerController> ();
 		if (controller == null || !controller.TryMoveTo (cell.name))
 			return;
-        // The turn is advanced before MoveTo, so each side's counter goes up once per move.
-        changePlayerTurn();
+        // MoveTo advances the turn, so each side's counter goes up once per move.
 		piece.SendMessage ("MoveTo", cell);
 
 	}
