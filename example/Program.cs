@@ -115,8 +115,9 @@ public static class Program
         {
             if (o.CompareTag("Items"))
                 view.AppendFormat("trap item {0} at x {1} y {2}{3}\n", o.name, o.transform.position.x, o.transform.position.z, o.GetComponent<Light>().enabled ? " (selected)" : "");
-            if (o.GetComponent<Text>() != null)
-                view.AppendFormat("{0}: {1}\n", o.name, o.GetComponent<Text>().text);
+            Text text = o.GetComponent<Text>();
+            if (text != null)
+                view.AppendFormat("{0}: {1}\n", o.name, text.text);
         }
         return view.ToString();
     }

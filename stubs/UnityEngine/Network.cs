@@ -95,11 +95,12 @@ namespace UnityEngine
             while (inbox.TryDequeue(out string line))
             {
                 string[] fields = line.Split('\t');
+                GameObject target = GameObject.Find(fields[0]);
                 if (fields[0] == "")
                     foreach (GameObject o in Engine.objects.Where(o => o.activeSelf).ToArray())
                         Engine.Safely(() => o.SendMessage(fields[1], null, SendMessageOptions.DontRequireReceiver));
-                else if (GameObject.Find(fields[0]) != null)
-                    Engine.Safely(() => GameObject.Find(fields[0]).Call(fields[1], fields.Skip(2).ToArray<object>(), true));
+                else if (target != null)
+                    Engine.Safely(() => target.Call(fields[1], fields.Skip(2).ToArray<object>(), true));
             }
         }
     }
