@@ -17,6 +17,8 @@ public class AudioController : MonoBehaviour {
     {
         isSurrend = val;
         audio = 0;
+        foreach (AudioSource track in sound)
+            track.Stop();
     }
 	// Update is called once per frame
 	void Update () {

@@ -25,6 +25,7 @@ public class GameController : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
+        playerCount = 2;
         LoadLevel();
         initializeItems();
 	}
@@ -57,8 +58,9 @@ public class GameController : MonoBehaviour
                                 break;
                             case "PlayerRole":
                                 // Read steps to the text node, so Value holds the element's
-                                // content.
-                                if (reader.Read())
+                                // content; an empty element is not read past, so the next element
+                                // is not skipped, and its empty Value counts as hunter.
+                                if (reader.IsEmptyElement || reader.Read())
                                 {
                                     // Any role other than exact "Prey" counts as hunter.
                                     if (reader.Value.Trim().Equals("Prey"))
@@ -93,7 +95,8 @@ public class GameController : MonoBehaviour
 						// Ip is written before Multiplayer, so a client connects to the typed
 						// address.
 						case "Ip":
-							reader.Read();
+							if (!reader.IsEmptyElement)
+								reader.Read();
 							NetManager.ip = reader.Value.Trim();
 							break;
                         }
@@ -295,8 +298,8 @@ public class GameController : MonoBehaviour
         // fifth turn change after capture.
         gameObject.GetComponent<PlayerRespawnController>().TurnsLeft(player, cellrespawn,4);
         player.SetActive(false);
-        // Static count of prey pieces on the board; at 0, hunter wins. Being static, it keeps its
-        // value across scene loads.
+        // Static count of prey pieces on the board; at 0, hunter wins. Start sets it back to 2 for
+        // each game.
         playerCount--;
 
         // Switches music to the capture tracks while a piece is out.

@@ -4,12 +4,13 @@ using System.Collections;
 public class TurnManager : MonoBehaviour {
 
     /// <summary>
-    /// Turn parity picks the side and camera: even is player 1, odd is player 2. It is static, so
-    /// it persists across scene loads.
+    /// Turn parity picks the side and camera: even is player 1, odd is player 2. It is static;
+    /// Start sets it back to 0 for each game.
     /// </summary>
     public static int playerTurnCount = 0; // a mayor turno, se cambiará el turno (%2)
     public Camera cam1;
     public Camera cam2;
+    [RPC]
     public void changePlayerTurn()
     {
         playerTurnCount++;
@@ -54,6 +55,7 @@ public class TurnManager : MonoBehaviour {
 
     // Use this for initialization
 	void Start () {
+        playerTurnCount = 0;
         changeCamera();
 	}
 	

@@ -18,6 +18,8 @@ public class TurnTextScript : MonoBehaviour {
     public void ChangeTurnText() {
         GameObject go = GameObject.Find("TurnText");
         Text t = go.GetComponent<Text>();
+        // TurnManager.Start may call this before this script's Start has run.
+        tm = gameController.GetComponent<TurnManager>();
         // Reads the parity TurnManager has just updated; 0 is player 1.
         if (tm.getTurn() == 0)
             t.text = "Player 1 Moves";

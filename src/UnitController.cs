@@ -101,7 +101,7 @@ public class UnitController : MonoBehaviour
                 itemSelected = null;
 
             }
-            else if (hit.collider.gameObject.tag.Equals("Items") && turnManager.getTurn() != gameManager.Player)
+            else if (hit.collider.gameObject.tag.Equals("Items") && (!gameManager.isMulti && turnManager.getTurn() != gameManager.Player || gameManager.isMulti && turnManager.getTurn() == 1))
             {
                 Debug.Log("item select "+ hit.collider.gameObject.name);
 
@@ -185,6 +185,8 @@ public class UnitController : MonoBehaviour
 
                             TurnManager tm = GameObject.FindGameObjectWithTag("GameController").GetComponent<TurnManager>();
                             tm.changePlayerTurn();
+                            if (gameManager.isMulti)
+                                tm.networkView.RPC("changePlayerTurn", RPCMode.OthersBuffered);
 
                         }
                     }

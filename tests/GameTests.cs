@@ -83,6 +83,11 @@ public class GameTests
         Engine.Load(1);
         Type("local", "prey", "create", "");
         Assert.DoesNotContain(Engine.Objects, o => o.CompareTag("Cell"));
+
+        Engine.Load(1);
+        Type("local", "tiles 8", "create", "");
+        Assert.Equal(64, Engine.Objects.Count(o => o.CompareTag("Cell")));
+        Assert.Equal(GameController.PlayerType.hunter, Game().player);
     }
 
     [Fact]
@@ -115,6 +120,7 @@ public class GameTests
         Assert.Null(GameObject.Find("Player2"));
         Assert.Equal(CellState.State.libre, Cell(1, 8));
         Assert.Contains(music.Skip(2), track => track.isPlaying);
+        Assert.DoesNotContain(music.Take(2), track => track.isPlaying);
 
         Turns("3 1 2 2", "1 7 2 6", "2 2 3 1", "1 -1 4 2");
         Type("");
@@ -125,6 +131,13 @@ public class GameTests
         Frames(46);
         Assert.True(Game().player2Win.activeSelf);
         Assert.False(Game().player1Win.activeSelf);
+
+        // A second game from the menu needs both prey out again.
+        Type("menu");
+        NewGame("prey");
+        Turns("5 1 6 2", "0 8 1 7", "6 2 7 1", "1 -1 6 2");
+        Frames(46);
+        Assert.False(Game().player2Win.activeSelf);
     }
 
     [Fact]
@@ -167,6 +180,10 @@ public class GameTests
         Frames(46);
         Assert.True(Game().player1Win.activeSelf);
         Assert.DoesNotContain("Exception", log.ToString());
+
+        Type("menu");
+        NewGame("prey");
+        Assert.Equal("Player 1 Moves", Get<Text>("TurnText").text);
     }
 
     [Fact]
@@ -189,6 +206,10 @@ public class GameTests
         Engine.Load(1);
         Type("local", "hunter", "tiles 8", "create");
         Assert.False(bool.Parse((string)Saved().Element("Multiplayer")));
+
+        Engine.Load(1);
+        Type("multi", "hunter", "tiles 8", "create", "");
+        Assert.True(Game().isMulti);
     }
 
     [Fact]
@@ -224,6 +245,14 @@ public class GameTests
             Until(() => Get<PlayerController>("Hunter").posX == 7 && Get<Text>("TurnText").text == "Player 1 Moves"
                 && saidSince(mark).Contains("TurnText: Player 1 Moves"));
             Assert.Equal(2, TurnManager.playerTurnCount);
+
+            // The hunter lays a trap, and the turn passes on this side too.
+            mark = hunterSide.Length;
+            Turns("2 2 1 3");
+            Until(() => saidSince(mark).Contains("TurnText: Player 2 Moves"));
+            hunter.StandardInput.WriteLine("click 1 -1");
+            hunter.StandardInput.WriteLine("click 4 2");
+            Until(() => TurnManager.playerTurnCount == 4 && Get<Text>("TurnText").text == "Player 1 Moves");
         }
         finally
         {

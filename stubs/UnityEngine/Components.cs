@@ -11,6 +11,7 @@ namespace UnityEngine
 
         public bool isPlaying { get { return Time.time < endTime; } }
         public void Play() { endTime = Time.time + clipLength; }
+        public void Stop() { endTime = Time.time; }
     }
 
     public class Animator : Behaviour
