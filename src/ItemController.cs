@@ -7,7 +7,7 @@ public class ItemController : MonoBehaviour {
 
     private string cellName; 
 
-    private bool highlander = true;
+    private bool idle = true;
 
 	// Use this for initialization
 	void Start () {
@@ -17,7 +17,7 @@ public class ItemController : MonoBehaviour {
 	void Update () {
         // Only active after TurnsLeft; once the turn count passes startTurn + nTurn, frees the
         // recorded cell and destroys the item.
-        if (!highlander && TurnManager.playerTurnCount > (startTurn + nTurn))
+        if (!idle && TurnManager.playerTurnCount > (startTurn + nTurn))
         {
             GameObject.Find(cellName).SendMessage("ChangeStateWithAnimation", CellState.State.libre);
             Destroy(gameObject);
@@ -39,7 +39,7 @@ public class ItemController : MonoBehaviour {
     void TurnsLeft(int n) {
         this.nTurn = n;
         this.startTurn = TurnManager.playerTurnCount;
-        highlander = false;
+        idle = false;
 
     }
 }

@@ -9,7 +9,7 @@ public class PlayerRespawnController : MonoBehaviour {
     private GameObject player;
     private GameObject cellRespawn;
 
-    private bool highlander = true;
+    private bool idle = true;
 
     // Use this for initialization
     void Start()
@@ -21,12 +21,12 @@ public class PlayerRespawnController : MonoBehaviour {
     {
         // Brings the piece back at its capture cell once more than nTurn turn changes have passed,
         // then disarms.
-        if (!highlander && TurnManager.playerTurnCount > (startTurn + nTurn))
+        if (!idle && TurnManager.playerTurnCount > (startTurn + nTurn))
         {
             // Marks the cell as prey-held again before reactivating the piece.
             cellRespawn.SendMessage("ChangeState", CellState.State.cerrado_aliado);
             player.SetActive(true);
-            highlander = true;
+            idle = true;
             gameObject.SendMessage("RespawnPlayer");
         }
     }
@@ -37,7 +37,7 @@ public class PlayerRespawnController : MonoBehaviour {
         this.cellRespawn = cellRespawn;
         this.nTurn = n;
         this.startTurn = TurnManager.playerTurnCount;
-        highlander = false;
+        idle = false;
 
     }
 }
