@@ -18,10 +18,10 @@ public class MapGenerateScript : MonoBehaviour
     GameObject go;
     float posX = 1, posY = 1;
 
-    public void LoadMap(int _c) 
+    public void LoadMap(int numTiles) 
     {
 
-        casillas = _c;
+        casillas = numTiles;
 
         // i is the row (placed along z), j the column (placed along x). Tiles whose row and column
         // have the same parity get whiteTile.

@@ -150,25 +150,25 @@ public class UnitController : MonoBehaviour
                         // Raises the trap one unit above the cell's centre.
                         straightUp.y++;
 
-                        GameObject tRamp;
+                        GameObject newTramp;
                         if (!gameManager.isMulti) {
-                            tRamp = (GameObject)Instantiate(tramp, straightUp, Quaternion.identity);
+                            newTramp = (GameObject)Instantiate(tramp, straightUp, Quaternion.identity);
                         } else {
                             // In networked play the trap is created through Network.Instantiate so
                             // other clients get it too, in group 0.
-                            tRamp = (GameObject)Network.Instantiate(tramp, straightUp, Quaternion.identity, 0);
+                            newTramp = (GameObject)Network.Instantiate(tramp, straightUp, Quaternion.identity, 0);
                         }
 
                         // The trap learns its lifetime and cell by message, so its component must
                         // have matching receivers.
-                        tRamp.SendMessage("TurnsLeft", bombTurnLeft);
-                        tRamp.SendMessage("CellName", hit.collider.gameObject.name);
+                        newTramp.SendMessage("TurnsLeft", bombTurnLeft);
+                        newTramp.SendMessage("CellName", hit.collider.gameObject.name);
                             
                         //manage movement turns
                         moveRealized--;
 
                         //desactivar collider
-                        tRamp.collider.enabled = false;
+                        newTramp.collider.enabled = false;
 
                         itemSelected = null;
 
