@@ -64,9 +64,9 @@ public class GameController : MonoBehaviour
                                 {
                                     // Any role other than exact "Prey" counts as hunter.
                                     if (reader.Value.Trim().Equals("Prey"))
-                                        Player = (int)PlayerType.player;
+                                        player = PlayerType.player;
                                     else
-                                        Player = (int)PlayerType.hunter;
+                                        player = PlayerType.hunter;
                                 }
                                 break;
                             case "Tiles":

@@ -9,7 +9,7 @@ public class IPTextScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Shows this machine's IPv4 address so the other player can connect to it.
-        iptext.text = NetManager.getIP().ToString();
+        iptext.text = NetManager.getIP();
 	}
 
 }
